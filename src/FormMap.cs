@@ -22,7 +22,7 @@ namespace armNastr
         private FormMain parent;
 
         string armRukPath = "";
-        string pathForMap = "\\Images\\Maps\\";
+        string pathForMap = Path.DirectorySeparatorChar + "Images" + Path.DirectorySeparatorChar + "Maps" + Path.DirectorySeparatorChar;
 
         /// <summary>
         /// Экранирование кавычек для подстановки в SQL
@@ -95,7 +95,7 @@ namespace armNastr
             if (String.IsNullOrEmpty(armRukPath.Trim())) return;
             if (String.IsNullOrEmpty(smapstr.Trim())) return;
 
-            // Stored paths start with a backslash, so this join yields a doubled separator, which
+            // Stored paths start with a separator, so this join yields a doubled separator, which
             // FileInfo tolerates.
             FileInfo fs1 = new FileInfo(armRukPath + "/" + smapstr);
             if (fs1.Exists) 
@@ -107,7 +107,7 @@ namespace armNastr
 
             // The client map, when present, replaces the server map in the picture box, while
             // mapSrv still holds the server map used for colour lookup.
-            fs1 = new FileInfo(armRukPath + "\\" + cmapstr);
+            fs1 = new FileInfo(armRukPath + "/" + cmapstr);
             if (fs1.Exists)
             {
                 openClientMap.FileName = fs1.FullName;

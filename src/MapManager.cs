@@ -29,7 +29,7 @@ namespace armNastr
                 {
                     // Tile names hold column and row indices, not pixel offsets, so x0y1.jpg is
                     // the tile under x0y0.jpg.
-                    string pfilename = String.Format(@"{0}\x{1}y{2}.jpg", dir.FullName, x / size, y / size);
+                    string pfilename = Path.Combine(dir.FullName, String.Format("x{0}y{1}.jpg", x / size, y / size));
 
                     // Edge tiles are clipped to what remains, e.g. width 1000 with size 256 gives
                     // columns 0 to 3 and the last is 232 pixels wide.
