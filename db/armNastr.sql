@@ -58,4 +58,4 @@ create table armReportsFromCP (
     Type int null
 )
 insert into armNastr(region,ControlPanel,AccState,ArmRukPath,map_client,map_server,RayBases,SvodUse,SvodBase,BKSBase,ArmForReports,Weather)
-values('', 0, -1, '', '', '', 0, 0, 'localhost.svod', '', 'ARM_REPORTS', '')
+values('', 0, -1, '', '', '', 'False', 'False', 'localhost.svod', '', 'ARM_REPORTS', '')
