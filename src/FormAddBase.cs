@@ -106,6 +106,18 @@ namespace armNastr
         }
 
         /// <summary>
+        /// Removes the selected base; like an addition, it is saved by button1.
+        /// </summary>
+        private void btnDel_Click(object sender, System.EventArgs e)
+        {
+            if (dataGridView1.CurrentRow == null)
+                return;
+            int i = dataGridView1.CurrentRow.Index;
+            dtBases.Rows.RemoveAt(i);
+            dataGridView1.Rows.RemoveAt(i);
+        }
+
+        /// <summary>
         /// The first report code, which belongs to the current database, is kept and the rest are
         /// rebuilt from dtBases. BaseS starts with a comma so its first entry stays empty and the
         /// positions stay aligned. For example, "A" plus the row (db2, B) gives "A,B" and ",db2".
@@ -166,6 +178,7 @@ namespace armNastr
             this.btnDel.TabIndex = 12;
             this.btnDel.Text = "Удалить";
             this.btnDel.UseVisualStyleBackColor = true;
+            this.btnDel.Click += new System.EventHandler(this.btnDel_Click);
             // 
             // btnAdd
             // 

@@ -616,13 +616,13 @@ namespace armNastr
         private void mnAccess_Click(object sender, System.EventArgs e)
         {
             DataRow[] drs = access.Select(string.Format("link_up={0}", ultraTree1.ActiveNode.Key));
-            foreach (DataRow dr in drs)
-            {
-                dr["deleted"] = 1;
-            }
             FormAccess form = new FormAccess(drs);
             if (form.ShowDialog() == DialogResult.OK)
             {
+                foreach (DataRow dr in drs)
+                {
+                    dr["deleted"] = 1;
+                }
                 DataTable usersF = null;
                 if (form.users != "")
                 {

@@ -52,7 +52,7 @@ namespace armNastr.Tests
                         done.Set();
                     }
                 });
-                Assert.True(done.Wait(TimeSpan.FromMinutes(3)), "test body timed out");
+                Assert.True(done.Wait(TimeSpan.FromMinutes(1)), "test body timed out");
             }
             if (error != null) throw new Exception(error.Message, error);
         }
@@ -81,9 +81,63 @@ namespace armNastr.Tests
                 handled.Add(f);
                 FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                 Seen.Add(text != null ? (string)text.GetValue(f) : f.Text);
+                Console.WriteLine("DIALOG: " + Seen[Seen.Count - 1]);
                 (answers.Count > 0 ? answers.Dequeue() : Cancel)(f);
                 return;
             }
+        }
+
+        /// <summary>Answers Mono's file dialog: types the file name and presses its Open button.</summary>
+        public static Action<Form> PickFile(string path)
+        {
+            return f =>
+            {
+                foreach (Control c in All(f))
+                    if (c.GetType() == typeof(ComboBox) && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown) c.Text = path;
+                foreach (Control c in All(f))
+                    if (c is Button && c.Text.Replace("&", "") == "Open") ((Button)c).PerformClick();
+            };
+        }
+
+        static IEnumerable<Control> All(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (Control child in All(c)) yield return child;
+            }
+        }
+
+        /// <summary>Sets a text box of the dialog and presses its "Запомнить" button (button1).</summary>
+        public static Action<Form> Text(string text, string box = "textBox1")
+        {
+            return f =>
+            {
+                Get<TextBox>(f, box).Text = text;
+                Get<Button>(f, "button1").PerformClick();
+            };
+        }
+
+        /// <summary>Chooses an item of the dialog's list box and presses "Запомнить" (button1).</summary>
+        public static Action<Form> Choose(int index)
+        {
+            return f =>
+            {
+                Get<ListBox>(f, "listBox1").SelectedIndex = index;
+                Get<Button>(f, "button1").PerformClick();
+            };
+        }
+
+        /// <summary>Lets the message loop run until the condition holds.</summary>
+        public static void WaitFor(Func<bool> condition)
+        {
+            DateTime end = DateTime.Now.AddSeconds(20);
+            while (!condition() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            Assert.True(condition(), "condition not met in time");
         }
 
         /// <summary>A private field of a form, such as one of its controls.</summary>
