@@ -215,11 +215,11 @@ namespace armNastr
             if (comboBox1.Items.Count == 0 || comboBox2.Items.Count == 0) return;
             string reqUsColor;
             string user = "", color = "";
-            if (comboBox1.SelectedIndex != 0)
+            if (comboBox1.SelectedIndex > 0)
             {
                 user = "userID=" + comboBox1.SelectedValue.ToString();
             }
-            if (comboBox2.SelectedIndex != 0)
+            if (comboBox2.SelectedIndex > 0)
             {
                 color = "color=" + comboBox2.SelectedValue.ToString();
             }

@@ -156,7 +156,7 @@ namespace armNastr.Tests
         {
             MethodInfo m = o.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
             try { m.Invoke(o, new object[] { o, e ?? EventArgs.Empty }); }
-            catch (TargetInvocationException ex) { throw ex.InnerException; }
+            catch (TargetInvocationException ex) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw(); }
         }
     }
 }
