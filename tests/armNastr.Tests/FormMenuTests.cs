@@ -48,7 +48,7 @@ namespace armNastr.Tests
             return form;
         }
 
-        static string Tree(UltraTree tree)
+        public static string Tree(UltraTree tree)
         {
             List<string> shown = new List<string>();
             foreach (UltraTreeNode n in tree.Nodes)

@@ -22,6 +22,7 @@ namespace armNastr.Tests
         /// <summary>Texts of the message boxes and captions of the dialogs met, in order.</summary>
         public static readonly List<string> Seen = new List<string>();
         static System.Windows.Forms.Timer timer;
+        static Exception answerError;
 
         static Ui()
         {
@@ -43,10 +44,12 @@ namespace armNastr.Tests
                     timer = new System.Windows.Forms.Timer { Interval = 50 };
                     timer.Tick += Tick;
                     timer.Start();
+                    answerError = null;
                     try { body(); }
                     catch (Exception e) { error = e; }
                     finally
                     {
+                        if (answerError != null) error = answerError;
                         timer.Stop();
                         foreach (Form f in new List<Form>(OpenForms())) f.Dispose();
                         done.Set();
@@ -81,8 +84,18 @@ namespace armNastr.Tests
                 handled.Add(f);
                 FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                 Seen.Add(text != null ? (string)text.GetValue(f) : f.Text);
-                Console.WriteLine("DIALOG: " + Seen[Seen.Count - 1]);
-                (answers.Count > 0 ? answers.Dequeue() : Cancel)(f);
+                Action<Form> answer = answers.Count > 0 ? answers.Dequeue() : Cancel;
+                // Run from the dialog's message loop, not from the tick, so that the dialogs the
+                // answer opens are answered too.
+                f.BeginInvoke((Action)(() =>
+                {
+                    try { answer(f); }
+                    catch (Exception ex)
+                    {
+                        if (answerError == null) answerError = ex;
+                        if (!f.IsDisposed) f.DialogResult = DialogResult.Cancel;
+                    }
+                }));
                 return;
             }
         }
