@@ -43,7 +43,7 @@ namespace armNastr
                 return false;
             foreach (DataRow dr in access)
             {
-                if (dr.Table.Columns.Contains("deleted") && Convert.ToInt32(dr["deleted"]) != 0)
+                if (Convert.ToInt32(dr["deleted"]) != 0)
                     continue;
                 if (dr[column].ToString() == value.ToString())
                     return true;

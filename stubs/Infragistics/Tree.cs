@@ -238,15 +238,9 @@ namespace Infragistics.Win.UltraWinTree
                 if (node.LeftImages.Count > 0 && node.LeftImages[0] is Image)
                 {
                     Image image = (Image)node.LeftImages[0];
-                    int index = -1;
-                    for (int i = 0; i < images.Images.Count; i++)
-                        if (images.Images.Keys[i] == image.GetHashCode().ToString()) index = i;
-                    if (index < 0)
-                    {
-                        images.Images.Add(image.GetHashCode().ToString(), image);
-                        index = images.Images.Count - 1;
-                    }
-                    t.ImageIndex = t.SelectedImageIndex = index;
+                    string key = image.GetHashCode().ToString();
+                    if (!images.Images.ContainsKey(key)) images.Images.Add(key, image);
+                    t.ImageIndex = t.SelectedImageIndex = images.Images.IndexOfKey(key);
                 }
                 shown.Add(t);
                 Fill(t.Nodes, node.Nodes);

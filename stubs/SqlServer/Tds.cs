@@ -54,7 +54,8 @@ static class Tds
                         if (pg == null) { await w.Send(PacketReply); return; }
                         break;
                     case PacketBatch:
-                        await Run(pg, Encoding.Unicode.GetString(data, SkipHeaders(data), data.Length - SkipHeaders(data)), null, w, false);
+                        int headers = SkipHeaders(data);
+                        await Run(pg, Encoding.Unicode.GetString(data, headers, data.Length - headers), null, w, false);
                         break;
                     case PacketRpc:
                         (string sql, List<object> args) = Rpc(data);
@@ -196,8 +197,9 @@ static class Tds
     static (string, List<object>) Rpc(byte[] d)
     {
         Reader r = new Reader(d, SkipHeaders(d));
-        if (r.UInt16() == 0xFFFF) r.UInt16();
-        else r.Skip((BinaryPrimitives.ReadUInt16LittleEndian(d.AsSpan(r.At - 2))) * 2);
+        ushort nameLength = r.UInt16();
+        if (nameLength == 0xFFFF) r.UInt16();
+        else r.Skip(nameLength * 2);
         r.UInt16();
         List<(string, object)> values = new List<(string, object)>();
         while (!r.End)
@@ -256,6 +258,7 @@ static class Tds
     {
         int n = reader.FieldCount;
         Kind[] kinds = new Kind[n];
+        int[] sizes = new int[n];
         w.Byte(0x81); w.UInt16((ushort)n);
         for (int i = 0; i < n; i++)
         {
@@ -264,7 +267,8 @@ static class Tds
             if (t == typeof(short) || t == typeof(int) || t == typeof(long))
             {
                 kinds[i] = Kind.Int;
-                w.Byte(0x26); w.Byte((byte)(t == typeof(short) ? 2 : t == typeof(int) ? 4 : 8));
+                sizes[i] = t == typeof(short) ? 2 : t == typeof(int) ? 4 : 8;
+                w.Byte(0x26); w.Byte((byte)sizes[i]);
             }
             else if (t == typeof(bool)) { kinds[i] = Kind.Bit; w.Byte(0x68); w.Byte(1); }
             else if (t == typeof(float) || t == typeof(double) || t == typeof(decimal)) { kinds[i] = Kind.Float; w.Byte(0x6D); w.Byte(8); }
@@ -282,12 +286,10 @@ static class Tds
                 switch (kinds[i])
                 {
                     case Kind.Int:
-                        Type t = reader.GetFieldType(i);
-                        int size = t == typeof(short) ? 2 : t == typeof(int) ? 4 : 8;
                         if (isNull) { w.Byte(0); break; }
-                        w.Byte((byte)size);
+                        w.Byte((byte)sizes[i]);
                         long v = Convert.ToInt64(reader.GetValue(i));
-                        if (size == 2) w.UInt16((ushort)(short)v); else if (size == 4) w.Int32((int)v); else w.Int64(v);
+                        if (sizes[i] == 2) w.UInt16((ushort)(short)v); else if (sizes[i] == 4) w.Int32((int)v); else w.Int64(v);
                         break;
                     case Kind.Bit:
                         if (isNull) w.Byte(0); else { w.Byte(1); w.Byte((byte)(reader.GetBoolean(i) ? 1 : 0)); }
