@@ -129,9 +129,9 @@ namespace armNastr
                             if (string.Compare(dt.Rows[0]["IS_NULLABLE"].ToString(), (string)rowCol["null"], true) != 0)
                             {
                                 if (rowCol["null"].ToString() == "YES")
-                                    errors.AppendFormat("В таблице {0} в колонке {1} необходимо проставить NOT NULL\r\n", table, rowCol["name"]);
-                                else
                                     errors.AppendFormat("В таблице {0} в колонке {1} необходимо убрать NOT NULL\r\n", table, rowCol["name"]);
+                                else
+                                    errors.AppendFormat("В таблице {0} в колонке {1} необходимо проставить NOT NULL\r\n", table, rowCol["name"]);
                             }
  
                             // curColType is built to match the XML "length" text. Character types

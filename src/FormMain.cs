@@ -17,7 +17,7 @@ namespace armNastr
 
         private void FormMain_FormClosing(object sender, FormClosingEventArgs e)
         {
-            Application.Exit();
+            if (e.CloseReason != CloseReason.ApplicationExitCall) Application.Exit();
         }
 
         private void textBox1_TextChanged(object sender, EventArgs e)

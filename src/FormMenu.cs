@@ -169,7 +169,7 @@ namespace armNastr
             {
                 ClientLogger.Error(e);
             }
-            file = "other.ico ";
+            file = "other.ico";
             try
             {
                 other = Image.FromFile("images//" + file);
@@ -190,7 +190,7 @@ namespace armNastr
         private void saveUTN(UltraTreeNode utn)
         {
             object[] valuess = new object[8];
-            if (utn.Visible) valuess[0] = 0;
+            if (utn.Visible && (utn.Parent == null || utn.Parent.Visible)) valuess[0] = 0;
             else
                 valuess[0] = 1;
             valuess[1] = utn.Key;
@@ -271,7 +271,7 @@ namespace armNastr
                     if (img != null) utn.LeftImages.Add(img);
                     if (drn["topItem"] == DBNull.Value)
                         ultraTree1.Nodes.Add(utn);
-                    else
+                    else if (ultraTree1.GetNodeByKey(drn["topItem"].ToString()) != null)
                         ultraTree1.GetNodeByKey(drn["topItem"].ToString()).Nodes.Add(utn);
                 }
             }
@@ -543,6 +543,7 @@ namespace armNastr
                 }
             }
             MessageBox.Show("Меню запомнено!");
+            FormMenu_Load(sender, e);
         }
 
         private void comboBox2_SelectedIndexChanged(object sender, System.EventArgs e)

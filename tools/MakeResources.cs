@@ -13,7 +13,7 @@ static class MakeResources
     static void Main()
     {
         byte[] icon = Icon();
-        foreach (string name in new[] { "folder", "ade", "file", "url", "variant", "svod" })
+        foreach (string name in new[] { "folder", "ade", "file", "url", "variant", "svod", "other" })
             File.WriteAllBytes("src/images/" + name + ".ico", icon);
         string iconData = Data("$this.Icon", "type=\"System.Drawing.Icon, System.Drawing\" mimetype=\"application/x-microsoft.net.object.bytearray.base64\"", icon);
         foreach (string form in new[] { "FormMain", "FormMenu", "FormAddBase", "FormAddReport", "FormDocFields" })

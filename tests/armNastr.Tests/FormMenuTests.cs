@@ -72,7 +72,7 @@ namespace armNastr.Tests
         }
 
         /// <summary>Builds: Раздел / Документ, Файл (Ссылка deleted); Файл for ivanov in both
-        /// districts with special values; Документ for o'brien in Север. Saves it.</summary>
+        /// districts with special values; Документ for o'brien in Север. Saves it twice.</summary>
         public static void BuildAndSave()
         {
             FormMenu form = Open();
@@ -110,9 +110,11 @@ namespace armNastr.Tests
             });
             Ui.Get<Button>(form, "button3").PerformClick();
 
-            Ui.Answer(Ui.Ok);
+            Ui.Answer(Ui.Ok, Ui.Ok);
+            Ui.Get<Button>(form, "button1").PerformClick();
             Ui.Get<Button>(form, "button1").PerformClick();
             Assert.Equal("Меню запомнено!", Ui.Seen[Ui.Seen.Count - 1]);
+            Assert.Equal("Раздел/Документ/Файл", Tree(tree));
             form.Dispose();
         }
 
@@ -142,6 +144,26 @@ namespace armNastr.Tests
             Assert.Equal("1", Db.Scalar("select count(*) from armMenuAccess a, armMenu m where a.link_up=m.link and m.Note='Документ' and a.userID=2 and a.color=2"));
             Assert.Equal("3", Db.Scalar("select count(*) from armMenuAccess"));
             Assert.Equal("v1,v2", Db.Scalar("select string_agg(value, ',' order by value) from ArmMenuRayonsValues v, armMenu m where v.link_up=m.link and m.Note='Файл'"));
+        }
+
+        [Fact]
+        public void DeletedSectionTakesItsSubItemsAndTheirPermissionsAlong()
+        {
+            Districts();
+            Ui.Run(() =>
+            {
+                BuildAndSave();
+                FormMenu form = Open();
+                UltraTree tree = Ui.Get<UltraTree>(form, "ultraTree1");
+                tree.ActiveNode = Node(tree, "Раздел");
+                Ui.Call(form, "mnDel_Click");
+                Ui.Answer(Ui.Ok);
+                Ui.Get<Button>(form, "button1").PerformClick();
+                form.Dispose();
+                Assert.Equal("", Tree(Ui.Get<UltraTree>(Open(), "ultraTree1")));
+            });
+            Assert.Equal("0", Db.Scalar("select count(*) from armMenu"));
+            Assert.Equal("0", Db.Scalar("select count(*) from armMenuAccess"));
         }
     }
 }

@@ -61,6 +61,10 @@ namespace armNastr.Tests
             Ui.Run(() =>
             {
                 FormMenuTests.BuildAndSave();
+                // a link item, not permitted, whose sub-item is permitted to ivanov only
+                SqlCommon.ExecuteNonQuery("insert into armMenu(path,Note,orders,type) values('http://budget','Ссылка',5,3)\n"
+                    + "insert into armMenu(path,Note,orders,topitem,type) select 'a.xls','Подссылка',0,link,1 from armMenu where Note='Ссылка'\n"
+                    + "insert into armMenuAccess(link_up,color,userID) select link,1,1 from armMenu where Note='Подссылка'");
                 FormMenu form = new FormMenu();
                 form.Show();
                 UltraTree tree = Ui.Get<UltraTree>(form, "ultraTree1");

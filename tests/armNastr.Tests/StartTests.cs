@@ -25,24 +25,28 @@ namespace armNastr.Tests
         }
 
         [Fact]
-        public void CheckDBPassesFreshDatabaseAndReportsChangedColumnSize()
+        public void CheckDBPassesFreshDatabaseAndReportsChangedColumnSizeAndNullability()
         {
-            Db.Connect();
+            Db.Reset();
             Ui.Run(() =>
             {
                 Assert.True(CheckDB.Check());
                 Assert.Empty(Ui.Seen);
-                SqlCommon.ExecuteNonQuery("alter table armDocFields alter column Field type varchar(50)");
+                SqlCommon.ExecuteNonQuery("alter table armDocFields alter column Field type varchar(50)\n"
+                    + "alter table armNastr alter column region set not null\nalter table armMenuAccess alter column color drop not null");
                 try
                 {
                     Ui.Answer(Ui.Cancel);
                     Assert.False(CheckDB.Check());
                     Assert.Contains("armDocFields", Ui.Seen[0]);
                     Assert.Contains("Field", Ui.Seen[0]);
+                    Assert.Contains("В таблице armNastr в колонке region необходимо убрать NOT NULL", Ui.Seen[0]);
+                    Assert.Contains("В таблице armMenuAccess в колонке color необходимо проставить NOT NULL", Ui.Seen[0]);
                 }
                 finally
                 {
-                    SqlCommon.ExecuteNonQuery("alter table armDocFields alter column Field type varchar(100)");
+                    SqlCommon.ExecuteNonQuery("alter table armDocFields alter column Field type varchar(100)\n"
+                        + "alter table armNastr alter column region drop not null\nalter table armMenuAccess alter column color set not null");
                 }
             });
         }
