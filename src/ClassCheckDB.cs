@@ -136,8 +136,8 @@ namespace armNastr
  
                             // curColType is built to match the XML "length" text. Character types
                             // give their length, with -1 shown as "max". Numeric types give the
-                            // precision, plus ",scale" when the scale is not 0, e.g. precision 18
-                            // and scale 2 give "18,2".
+                            // precision, plus ",scale" when there is a scale other than 0, e.g.
+                            // precision 18 and scale 2 give "18,2".
                             curColType = "";
                             if (dt.Rows[0]["CHARACTER_MAXIMUM_LENGTH"] != DBNull.Value)
                             {
@@ -148,7 +148,7 @@ namespace armNastr
                             else if (dt.Rows[0]["NUMERIC_PRECISION"] != DBNull.Value)
                             {
                                 curColType = dt.Rows[0]["NUMERIC_PRECISION"].ToString();
-                                if (dt.Rows[0]["NUMERIC_SCALE"].ToString() != "0")
+                                if (dt.Rows[0]["NUMERIC_SCALE"] != DBNull.Value && dt.Rows[0]["NUMERIC_SCALE"].ToString() != "0")
                                     curColType = curColType + "," + dt.Rows[0]["NUMERIC_SCALE"];
                             }
                             if (string.Compare(dt.Rows[0]["DATA_TYPE"].ToString(), (string)rowCol["type"], true) != 0)

@@ -44,7 +44,7 @@ namespace armNastr
             try
             {
                 doc.Load(configFileName);
-                XmlNode logger = doc.SelectSingleNode("//logger[@name = 'SmartBudget.Logging']");
+                XmlNode logger = doc.SelectSingleNode("//logger[@name = 'BossARM.Logging']");
                 if (logger != null)
                 {
                     XmlNode levelNode = logger.SelectSingleNode("level");

@@ -155,7 +155,7 @@ namespace armNastr
                 {
                     t = Convert.ToInt32(dr["Type"]);
                 }
-                comboBox1.SelectedIndex = t;
+                comboBox1.SelectedIndex = mode == 3 ? t : t - mode;
                 textBox1.Text = dr["Note"].ToString();
                 // The value column differs by table: "value" in armReportsFromCP and "path" in
                 // armMenu.

@@ -48,8 +48,9 @@ namespace armNastr
                     continue;
 
                 DataTable dtSql;
-                // An empty base entry means the code is looked up on the current connection.
-                if (String.IsNullOrEmpty(baseList[i]))
+                // An empty or missing base entry means the code is looked up on the current
+                // connection.
+                if (i >= baseList.Length || String.IsNullOrEmpty(baseList[i]))
                     dtSql = SqlCommon.ExecuteDataTable(String.Format("select link,name,'' as base from gate where link in (select child_id from t_gate where parent_id=(select link from gate where code='{0}')) and object is null", arms[i].Replace("'", "''")));
                 else
                 {

@@ -76,6 +76,7 @@ namespace armNastr
 
                 // mapSrv is loaded from the copied file, not the picked one, so it matches what is
                 // stored in map_server.
+                if (mapSrv != null) mapSrv.Dispose();
                 mapSrv = (Bitmap)Bitmap.FromFile(armRukPath + pathForMap + fss.Name);
                 // The stored path is relative to ArmRukPath, starting with pathForMap.
                 SqlCommon.ExecuteNonQuery(String.Format("update armNastr set map_server='{0}'", EscapeSql(pathForMap + fss.Name)));
@@ -228,10 +229,10 @@ namespace armNastr
                 System.Data.SqlClient.SqlConnection s = LoginManager.checkOtherBaseConnection(svodbase);
                 if (s != null)
                 {
-                    if (!String.IsNullOrEmpty(c))
+                    if (cor != -1)
                     {
-                        // Reads svodCorr only when the alias is non-empty; Convert.ToInt32 would
-                        // fail on a missing row otherwise.
+                        // Reads svodCorr only when the colour already had a named row, from which
+                        // cor was read above; a missing row would give 0 instead of -1.
                         cor = Convert.ToInt32(SqlCommon.GetScalar(String.Format("select svodCorr from armColorCorr where color={0}", color)));
                     }
                     frs = new FormRayons(cor, s);
@@ -408,6 +409,7 @@ namespace armNastr
                     Image im = Image.FromFile(fileInfo.FullName);
                     width = im.Width;
                     height = im.Height;
+                    im.Dispose();
 
                     DirectoryInfo di = new DirectoryInfo(armRukPath + pathForMap);
                     if (!di.Exists) di.Create();

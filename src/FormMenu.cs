@@ -58,6 +58,8 @@ namespace armNastr
 
         private void contextMenuStrip1_Opening(object sender, System.ComponentModel.CancelEventArgs e)
         {
+            foreach (ToolStripItem item in new ToolStripItem[] { mnDown, mnUp, mnDel, mnRename, mnAccess })
+                item.Visible = ultraTree1.ActiveNode != null;
             if (ultraTree1.ActiveNode == null)
             {
                 this.contextMenuStrip1.Items["mnAdd"].Visible = true;
@@ -181,10 +183,34 @@ namespace armNastr
         }
         private void RenewDtFromTree()
         {
+            // Rows that the tree does not show (hidden by the filter, or deleted before the filter
+            // changed) are kept, each after the row that it followed.
+            ArrayList kept = new ArrayList();
+            string after = null;
+            foreach (DataRow dr in dt.Rows)
+            {
+                if (ultraTree1.GetNodeByKey(dr["link"].ToString()) == null)
+                    kept.Add(new object[] { after, dr.ItemArray });
+                after = dr["link"].ToString();
+            }
             dt.Rows.Clear();
             foreach (UltraTreeNode node in ultraTree1.Nodes)
             {
                 saveUTN(node);
+            }
+            foreach (object[] k in kept)
+            {
+                DataRow dr = dt.NewRow();
+                dr.ItemArray = (object[])k[1];
+                dt.Rows.InsertAt(dr, k[0] == null ? 0 : dt.Rows.IndexOf(dt.Select("link=" + k[0])[0]) + 1);
+            }
+            // The order of each item is counted again among all its siblings, shown or not.
+            Hashtable orders = new Hashtable();
+            foreach (DataRow dr in dt.Rows)
+            {
+                int n = orders[dr["topitem"].ToString()] == null ? 0 : (int)orders[dr["topitem"].ToString()];
+                dr["orders"] = n;
+                orders[dr["topitem"].ToString()] = n + 1;
             }
         }
         private void saveUTN(UltraTreeNode utn)
@@ -203,7 +229,7 @@ namespace armNastr
             }
             else
                 valuess[6] = utn.Parent.Key;
-            valuess[7] = getTypeFromPicture(utn.LeftImages[0] as Image);
+            valuess[7] = getTypeFromPicture(utn.LeftImages.Count > 0 ? utn.LeftImages[0] as Image : null);
             dt.Rows.Add(valuess);
             foreach (UltraTreeNode node in utn.Nodes)
             {
@@ -311,13 +337,15 @@ namespace armNastr
 
         private void mnDown_Click(object sender, System.EventArgs e)
         {
-            ultraTree1.ActiveNode.Reposition(ultraTree1.ActiveNode, NodePosition.Next);
+            if (ultraTree1.ActiveNode.HasSibling(NodePosition.Next))
+                ultraTree1.ActiveNode.Reposition(ultraTree1.ActiveNode.GetSibling(NodePosition.Next), NodePosition.Next);
             RenewDtFromTree();
         }
 
         private void mnUp_Click(object sender, System.EventArgs e)
         {
-            ultraTree1.ActiveNode.Reposition(ultraTree1.ActiveNode, NodePosition.Previous);
+            if (ultraTree1.ActiveNode.HasSibling(NodePosition.Previous))
+                ultraTree1.ActiveNode.Reposition(ultraTree1.ActiveNode.GetSibling(NodePosition.Previous), NodePosition.Previous);
             RenewDtFromTree();
         }
 
@@ -676,6 +704,11 @@ namespace armNastr
 
         private void button3_Click(object sender, System.EventArgs e)
         {
+            if (ultraTree1.ActiveNode == null)
+            {
+                MessageBox.Show("Выберите элемент, для которого задаете значения");
+                return;
+            }
             DataRow[] drs = access.Select(string.Format("link_up={0}", ultraTree1.ActiveNode.Key));
             FormMenuRayonsValues form = new FormMenuRayonsValues(drs, ultraTree1.ActiveNode.Text, menuValues);
             if (form.ShowDialog() == DialogResult.OK)

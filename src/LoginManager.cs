@@ -105,7 +105,7 @@ namespace armNastr
             // and gets null after showing a message on any failure.
             SqlConnection cn = new SqlConnection();
             cn.ConnectionString = BuildConnectionString(otherBase);
-            if (cn.ConnectionString == null) return null;
+            if (String.IsNullOrEmpty(cn.ConnectionString)) return null;
 
             try 
             {

@@ -48,9 +48,11 @@ namespace armNastr
                     // Drawing is finished before saving so the bitmap holds the copied pixels.
                     g.Dispose();
                     b.Save(pfilename, ImageFormat.Jpeg);
+                    b.Dispose();
                 }
             }
 
+            img.Dispose();
             return true;
         }
     }

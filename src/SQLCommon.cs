@@ -54,7 +54,10 @@ namespace armNastr {
 
         public static string GetUserObjectPropertyValue(string aObject, string objectField)
         {
-            return GetUserObjectPropertyValue(aObject, objectField, NewSqlConnection(ConnectionStrings.Current));
+            using (SqlConnection sc = NewSqlConnection(ConnectionStrings.Current))
+            {
+                return GetUserObjectPropertyValue(aObject, objectField, sc);
+            }
         }
 
 

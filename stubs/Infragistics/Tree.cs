@@ -119,17 +119,27 @@ namespace Infragistics.Win.UltraWinTree
         }
 
         /// <summary>
-        /// Called with the node itself, moves it one place down (Next) or up (Previous) among its
-        /// siblings; at an end it stays.
+        /// The sibling just after (Next) or before (Previous) this node, shown or not; null at an end.
         /// </summary>
-        public void Reposition(UltraTreeNode node, NodePosition position)
+        public UltraTreeNode GetSibling(NodePosition position)
         {
-            List<UltraTreeNode> list = node.collection.list;
-            int index = list.IndexOf(node);
-            int target = position == NodePosition.Next ? index + 1 : index - 1;
-            if (node != this || target < 0 || target >= list.Count) return;
-            list.RemoveAt(index);
-            list.Insert(target, node);
+            int target = Index + (position == NodePosition.Next ? 1 : -1);
+            return collection == null || target < 0 || target >= collection.list.Count ? null : collection.list[target];
+        }
+
+        public bool HasSibling(NodePosition position) { return GetSibling(position) != null; }
+
+        /// <summary>
+        /// Moves this node, with its sub-nodes, just after (Next) or before (Previous)
+        /// relativeNode; relative to itself it stays where it is.
+        /// </summary>
+        public void Reposition(UltraTreeNode relativeNode, NodePosition position)
+        {
+            if (relativeNode == this) return;
+            collection.list.Remove(this);
+            TreeNodesCollection target = relativeNode.collection;
+            target.list.Insert(target.list.IndexOf(relativeNode) + (position == NodePosition.Next ? 1 : 0), this);
+            collection = target;
             Changed();
         }
     }

@@ -88,6 +88,9 @@ namespace armNastr.Tests
             Ui.Call(form, "mnSubAdd_Click");
             tree.ActiveNode = Node(tree, "Документ");
             Ui.Call(form, "mnUp_Click");
+            tree.ActiveNode = Node(tree, "Раздел");
+            Ui.Call(form, "mnDown_Click");
+            Assert.Equal("Ссылка Раздел/Документ/Файл", Tree(tree));
             tree.ActiveNode = Node(tree, "Ссылка");
             Ui.Call(form, "mnDel_Click");
             Assert.Equal("Раздел/Документ/Файл", Tree(tree));
@@ -131,8 +134,17 @@ namespace armNastr.Tests
 
                 // cancelling FormAccess keeps the item's permissions
                 tree.ActiveNode = Node(tree, "Файл");
-                Ui.Answer(Ui.Cancel, Ui.Ok);
+                Ui.Answer(Ui.Cancel);
                 Ui.Call(form, "mnAccess_Click");
+
+                // a right click on no item offers nothing that acts on an item
+                Ui.Call(form, "ultraTree1_MouseDown", new MouseEventArgs(MouseButtons.Right, 1, 5, 300, 0));
+                Ui.Call(form, "contextMenuStrip1_Opening", new System.ComponentModel.CancelEventArgs());
+                Assert.False(Ui.Get<ToolStripMenuItem>(form, "mnDel").Available);
+                Assert.True(Ui.Get<ToolStripMenuItem>(form, "mnAdd").Available);
+                Ui.Answer(Ui.Ok, Ui.Ok);
+                Ui.Get<Button>(form, "button3").PerformClick();
+                Assert.Equal("Выберите элемент, для которого задаете значения", Ui.Seen[Ui.Seen.Count - 1]);
                 Ui.Get<Button>(form, "button1").PerformClick();
             });
             Assert.Equal("3", Db.Scalar("select count(*) from armMenu"));

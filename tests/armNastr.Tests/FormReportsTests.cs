@@ -78,11 +78,19 @@ namespace armNastr.Tests
         public void DocumentFieldsOfCurrentAndExtraBaseAreShownAndMoved()
         {
             Db.Reset();
-            SqlCommon.ExecuteNonQuery("update armNastr set BKSBase=',localhost.svod', ArmForReports='ARM_REPORTS,SVOD_REPORTS'");
+            // a code with no base entry is read from the current base
+            SqlCommon.ExecuteNonQuery("update armNastr set BKSBase='', ArmForReports='SVOD_REPORTS,ARM_REPORTS'");
             Ui.Run(() =>
             {
                 FormReports reports = new FormReports(new FormMain());
                 reports.Show();
+                Ui.Answer(f =>
+                {
+                    Assert.Equal(2, Ui.Get<ComboBox>(f, "comboBox1").Items.Count);
+                    f.Close();
+                });
+                Ui.Get<ToolStripMenuItem>(reports, "mnDocFields").PerformClick();
+                SqlCommon.ExecuteNonQuery("update armNastr set BKSBase=',localhost.svod', ArmForReports='ARM_REPORTS,SVOD_REPORTS'");
                 Ui.Answer(f =>
                 {
                     ComboBox docs = Ui.Get<ComboBox>(f, "comboBox1");

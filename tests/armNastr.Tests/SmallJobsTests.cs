@@ -34,6 +34,24 @@ namespace armNastr.Tests
         }
 
         [Fact]
+        public void LogLevelSetInLogConfigTakesEffect()
+        {
+            Ui.Run(() =>
+            {
+                try
+                {
+                    ClientLogger.LogLevel = "ERROR";
+                    Ui.WaitFor(() => ClientLogger.LogLevel == "ERROR");
+                }
+                finally
+                {
+                    ClientLogger.LogLevel = "DEBUG";
+                    Ui.WaitFor(() => ClientLogger.LogLevel == "DEBUG");
+                }
+            });
+        }
+
+        [Fact]
         public void LoggedErrorReachesTheLogFile()
         {
             string mark = "ошибка " + Guid.NewGuid();
