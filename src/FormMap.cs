@@ -60,6 +60,10 @@ namespace armNastr
                     DirectoryInfo di = new DirectoryInfo( armRukPath + pathForMap );
                     if (!di.Exists) di.Create();
 
+                    // The previous map lets go of its file first, which may be the one copied over.
+                    if (mapSrv != null) mapSrv.Dispose();
+                    mapSrv = null;
+
                     // The file is copied only when it is not already the one inside the map
                     // folder; copying a file onto itself would fail.
                     if (fss.FullName.ToLower() != (armRukPath + pathForMap + fss.Name).ToLower())
@@ -76,7 +80,6 @@ namespace armNastr
 
                 // mapSrv is loaded from the copied file, not the picked one, so it matches what is
                 // stored in map_server.
-                if (mapSrv != null) mapSrv.Dispose();
                 mapSrv = (Bitmap)Bitmap.FromFile(armRukPath + pathForMap + fss.Name);
                 // The stored path is relative to ArmRukPath, starting with pathForMap.
                 SqlCommon.ExecuteNonQuery(String.Format("update armNastr set map_server='{0}'", EscapeSql(pathForMap + fss.Name)));
