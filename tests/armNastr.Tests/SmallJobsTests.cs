@@ -45,6 +45,8 @@ namespace armNastr.Tests
                 }
                 finally
                 {
+                    // log4net may still be reading the file that it has just applied
+                    System.Threading.Thread.Sleep(1000);
                     ClientLogger.LogLevel = "DEBUG";
                     Ui.WaitFor(() => ClientLogger.LogLevel == "DEBUG");
                 }
