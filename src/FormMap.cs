@@ -41,6 +41,7 @@ namespace armNastr
         {
             // The main form is shown again whenever this form closes, however it was closed.
             parent.Show();
+            if (mapSrv != null) mapSrv.Dispose();
         }
 
         /// <summary>
