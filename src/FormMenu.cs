@@ -208,9 +208,10 @@ namespace armNastr
             Hashtable orders = new Hashtable();
             foreach (DataRow dr in dt.Rows)
             {
-                int n = orders[dr["topitem"].ToString()] == null ? 0 : (int)orders[dr["topitem"].ToString()];
+                string parent = dr["topitem"].ToString();
+                int n = orders[parent] == null ? 0 : (int)orders[parent];
                 dr["orders"] = n;
-                orders[dr["topitem"].ToString()] = n + 1;
+                orders[parent] = n + 1;
             }
         }
         private void saveUTN(UltraTreeNode utn)
