@@ -184,7 +184,8 @@ namespace armNastr {
         /// <param name="queryString">Запрос или команда сервера</param>
         public static void ExecuteNonQuery(string connectionString, string queryString)
         {
-            // A null preScripts array is accepted and skipped by the overload at 714.
+            // A null preScripts array is accepted and skipped by the
+            // ExecuteNonQuery(SqlConnection, StringCollection[]) overload.
             ExecuteNonQuery(connectionString, queryString, null);
         }
 
@@ -478,8 +479,8 @@ namespace armNastr {
         {
             using (SqlConnection sqlConnection = NewSqlConnection(ConnectionStrings.Current))
             {
-                // The pre-scripts run here because the SqlCommand overload at 955 does not run
-                // any.
+                // The pre-scripts run here because ExecuteDataSet(SqlConnection, SqlCommand) does
+                // not run any.
                 SqlCommon.ExecuteNonQuery(sqlConnection, preScripts);
                 return ExecuteDataSet(sqlConnection, sqlCommand);
             }
