@@ -18,7 +18,7 @@ namespace armNastr
         DataTable dt;
         Image folder, ade, file, url, variant, svod, other;
         int maxNewlink = -1, maxNewlinkAccess = -1;
-        Hashtable getNewLink;
+        Hashtable newLinks;
 
         DataTable menuValues = new DataTable();		
         /// <summary>
@@ -88,22 +88,22 @@ namespace armNastr
 
         private void FormMenu_Load(object sender, System.EventArgs e)
         {
-            getNewLink = new Hashtable();
+            newLinks = new Hashtable();
             LoadImages();
             dt = SqlCommon.ExecuteDataTable("select  0 as deleted,* from armMenu order by topitem,orders");
             access = SqlCommon.ExecuteDataTable("select 0 as updated,0 as deleted,* from armMenuaccess order by link_up,color,userID");
             colorRay = SqlCommon.ExecuteDataTable("select * from ArmColorCorr order by Note");
-            object[] valuess = new object[5] { -1, 0, 0, "", "Все районы" };
+            object[] values = new object[5] { -1, 0, 0, "", "Все районы" };
             DataRow drr = colorRay.NewRow();
-            drr.ItemArray = valuess;
+            drr.ItemArray = values;
             colorRay.Rows.InsertAt(drr, 0);
             comboBox2.DataSource = colorRay;
             comboBox2.DisplayMember = "Note";
             comboBox2.ValueMember = "color";
             users = SqlCommon.ExecuteDataTable("select distinct s_users.uid,s_users.Name,s_users.loginame from armMenuaccess,s_users where s_users.uid=armMenuaccess.userId");
-            valuess = new object[3] { 0, "Все пользователи", "Все пользователи" };
+            values = new object[3] { 0, "Все пользователи", "Все пользователи" };
             drr = users.NewRow();
-            drr.ItemArray = valuess;
+            drr.ItemArray = values;
             users.Rows.InsertAt(drr, 0);
             comboBox1.DataSource = users;
             comboBox1.DisplayMember = "loginame";
@@ -116,65 +116,58 @@ namespace armNastr
         }
         private void LoadImages()
         {
-            string file = "folder.ico";
             try
             {
-                folder = Image.FromFile("images//" + file);
+                folder = Image.FromFile("images//folder.ico");
             }
             catch (Exception e)
             {
                 ClientLogger.Error(e);
             }
-            file = "ade.ico";
             try
             {
-                ade = Image.FromFile("images//" + file);
+                ade = Image.FromFile("images//ade.ico");
             }
             catch (Exception e)
             {
                 ClientLogger.Error(e);
             }
-            file = "file.ico";
             try
             {
-                this.file = Image.FromFile("images//" + file);
+                file = Image.FromFile("images//file.ico");
             }
             catch (Exception e)
             {
                 ClientLogger.Error(e);
             }
-            file = "url.ico";
             try
             {
-                url = Image.FromFile("images//" + file);
+                url = Image.FromFile("images//url.ico");
             }
             catch (Exception e)
             {
                 ClientLogger.Error(e);
             }
-            file = "variant.ico";
             try
             {
-                variant = Image.FromFile("images//" + file);
+                variant = Image.FromFile("images//variant.ico");
             }
             catch (Exception e)
             {
 
                 ClientLogger.Error(e);
             }
-            file = "svod.ico";
             try
             {
-                svod = Image.FromFile("images//" + file);
+                svod = Image.FromFile("images//svod.ico");
             }
             catch (Exception e)
             {
                 ClientLogger.Error(e);
             }
-            file = "other.ico";
             try
             {
-                other = Image.FromFile("images//" + file);
+                other = Image.FromFile("images//other.ico");
             }
             catch (Exception e)
             {
@@ -216,22 +209,22 @@ namespace armNastr
         }
         private void saveUTN(UltraTreeNode utn)
         {
-            object[] valuess = new object[8];
-            if (utn.Visible && (utn.Parent == null || utn.Parent.Visible)) valuess[0] = 0;
+            object[] values = new object[8];
+            if (utn.Visible && (utn.Parent == null || utn.Parent.Visible)) values[0] = 0;
             else
-                valuess[0] = 1;
-            valuess[1] = utn.Key;
-            valuess[3] = utn.Tag.ToString();
-            valuess[4] = utn.Text;
-            valuess[5] = utn.Index;
+                values[0] = 1;
+            values[1] = utn.Key;
+            values[3] = utn.Tag.ToString();
+            values[4] = utn.Text;
+            values[5] = utn.Index;
             if (utn.Parent == null)
             {
-                valuess[6] = null;
+                values[6] = null;
             }
             else
-                valuess[6] = utn.Parent.Key;
-            valuess[7] = getTypeFromPicture(utn.LeftImages.Count > 0 ? utn.LeftImages[0] as Image : null);
-            dt.Rows.Add(valuess);
+                values[6] = utn.Parent.Key;
+            values[7] = getTypeFromPicture(utn.LeftImages.Count > 0 ? utn.LeftImages[0] as Image : null);
+            dt.Rows.Add(values);
             foreach (UltraTreeNode node in utn.Nodes)
             {
                 saveUTN(node);
@@ -258,7 +251,7 @@ namespace armNastr
                 }
                 else reqUsColor = user;
             }
-            else reqUsColor = color != "" ? color : "";
+            else reqUsColor = color;
             DataRow[] drs = null;
             if (reqUsColor != "")
             {
@@ -268,24 +261,24 @@ namespace armNastr
             foreach (DataRow drn in dt.Rows)
             {
                 if (Convert.ToInt32(drn["deleted"]) != 0) continue;
-                bool sh = true;
+                bool hidden = true;
                 int i = 0;
                 if (drs != null)
                 {
-                    while (sh && i < drs.Length)
+                    while (hidden && i < drs.Length)
                     {
                         if (drs[i]["link_up"].ToString() == drn["link"].ToString() && Convert.ToInt32(drs[i]["deleted"]) == 0)  // нашли для текущего отчета, обработали
                         {
-                            sh = false;
+                            hidden = false;
                         }
                         else i++;
                         if (i >= drs.Length) { break; }
                     }
                 }
-                else sh = false;
+                else hidden = false;
                 string type = "1";
                 if (drn["type"] != DBNull.Value) type = drn["type"].ToString().Trim();
-                if ((!sh) || (type == "0"))
+                if ((!hidden) || (type == "0"))
                 {
                     UltraTreeNode utn = new UltraTreeNode(drn["link"].ToString(), drn["Note"].ToString());
                     utn.Tag = drn["path"].ToString();
@@ -406,7 +399,7 @@ namespace armNastr
                     SqlCommon.ExecuteNonQuery(string.Format("delete from armMenuAccess where link_up={0}", drn["link"].ToString().Trim()));
                     continue;
                 }
-                if (Convert.ToInt32(drn["link"]) > -1 || getNewLink[drn["link"].ToString()] != null)
+                if (Convert.ToInt32(drn["link"]) > -1 || newLinks[drn["link"].ToString()] != null)
                 {
                     if (Convert.ToInt32(drn["link"]) > -1)
                     {
@@ -437,7 +430,7 @@ namespace armNastr
                                 SqlText(drn["path"]),
                                 SqlText(drn["note"]),
                                 drn["orders"].ToString().Trim(),
-                                getNewLink[drn["topitem"].ToString().Trim()],
+                                newLinks[drn["topitem"].ToString().Trim()],
                                 drn["type"].ToString().Trim(),
                                 drn["link"].ToString().Trim()));
                             continue;
@@ -452,7 +445,7 @@ namespace armNastr
                                     SqlText(drn["note"]),
                                     drn["orders"].ToString().Trim(),
                                     drn["type"].ToString().Trim(),
-                                    getNewLink[drn["link"].ToString()]));
+                                    newLinks[drn["link"].ToString()]));
                             continue;
                         }
                         if (Convert.ToInt32(drn["topitem"]) > -1)
@@ -463,7 +456,7 @@ namespace armNastr
                                 drn["orders"].ToString().Trim(),
                                 drn["topitem"].ToString().Trim(),
                                 drn["type"].ToString().Trim(),
-                                getNewLink[drn["link"].ToString()]));
+                                newLinks[drn["link"].ToString()]));
                             continue;
                         }
                         else
@@ -472,9 +465,9 @@ namespace armNastr
                                 SqlText(drn["path"]),
                                 SqlText(drn["note"]),
                                 drn["orders"].ToString().Trim(),
-                                getNewLink[drn["topitem"].ToString().Trim()],
+                                newLinks[drn["topitem"].ToString().Trim()],
                                 drn["type"].ToString().Trim(),
-                                getNewLink[drn["link"].ToString()]));
+                                newLinks[drn["link"].ToString()]));
                             continue;
                         }
                     }
@@ -505,11 +498,11 @@ namespace armNastr
                             SqlText(drn["path"]),
                             SqlText(drn["note"]),
                             drn["orders"].ToString().Trim(),
-                            getNewLink[drn["topitem"].ToString().Trim()],
+                            newLinks[drn["topitem"].ToString().Trim()],
                             drn["type"].ToString().Trim()));
                     }
                     string max = SqlCommon.GetScalar("select max(link) from armMenu");
-                    getNewLink.Add(drn["link"].ToString(), max);
+                    newLinks.Add(drn["link"].ToString(), max);
                 }
             }
             foreach (DataRow drn in access.Rows)
@@ -537,7 +530,7 @@ namespace armNastr
                     continue;
                 }
                 SqlCommon.ExecuteNonQuery(string.Format("insert into armMenuaccess(link_up,color,userID)values({0},{1},{2})",
-                        getNewLink[drn["link_up"].ToString()],
+                        newLinks[drn["link_up"].ToString()],
                         drn["color"].ToString().Trim(),
                         drn["userID"].ToString().Trim()));
             }
@@ -566,7 +559,7 @@ namespace armNastr
                 else
                 {
                     SqlCommon.ExecuteNonQuery(string.Format("insert into ArmMenuRayonsValues(link_up,color,value)values({0},{1},'{2}')",
-                            getNewLink[drn["link_up"].ToString()],
+                            newLinks[drn["link_up"].ToString()],
                             drn["color"].ToString().Trim(),
                             SqlText(drn["value"])));
                 }
@@ -617,25 +610,25 @@ namespace armNastr
                             DataRow[] drs = access.Select(string.Format("link_up={0} and color={1} and userID={2}", ut.Key, drC["color"], drU["uid"]));
                             if (drs.Length == 0)
                             {
-                                object[] valuess = new object[6];
-                                valuess[0] = 0;
-                                valuess[1] = 0;
-                                valuess[2] = maxNewlinkAccess;
+                                object[] values = new object[6];
+                                values[0] = 0;
+                                values[1] = 0;
+                                values[2] = maxNewlinkAccess;
                                 maxNewlinkAccess--;
-                                valuess[3] = ut.Key;
-                                valuess[4] = drC["color"];
-                                valuess[5] = drU["uid"];
-                                access.Rows.Add(valuess);
+                                values[3] = ut.Key;
+                                values[4] = drC["color"];
+                                values[5] = drU["uid"];
+                                access.Rows.Add(values);
                             }
                         }
                         DataRow[] drsU = users.Select(string.Format("uid={0}", drU["uid"]));
                         if (drsU.Length == 0)
                         {
-                            object[] valuess = new object[3];
-                            valuess[0] = drU["uid"];
-                            valuess[1] = drU["name"];
-                            valuess[2] = drU["loginame"];
-                            users.Rows.Add(valuess);
+                            object[] values = new object[3];
+                            values[0] = drU["uid"];
+                            values[1] = drU["name"];
+                            values[2] = drU["loginame"];
+                            users.Rows.Add(values);
                         }
                     }
                 }
@@ -673,15 +666,15 @@ namespace armNastr
                         drs = access.Select(string.Format("link_up={0} and color={1} and userID={2}", ultraTree1.ActiveNode.Key, drC["color"], drU["uid"]));
                         if (drs.Length == 0)
                         {
-                            object[] valuess = new object[6];
-                            valuess[0] = 0;
-                            valuess[1] = 0;
-                            valuess[2] = maxNewlinkAccess;
+                            object[] values = new object[6];
+                            values[0] = 0;
+                            values[1] = 0;
+                            values[2] = maxNewlinkAccess;
                             maxNewlinkAccess--;
-                            valuess[3] = ultraTree1.ActiveNode.Key;
-                            valuess[4] = drC["color"];
-                            valuess[5] = drU["uid"];
-                            access.Rows.Add(valuess);
+                            values[3] = ultraTree1.ActiveNode.Key;
+                            values[4] = drC["color"];
+                            values[5] = drU["uid"];
+                            access.Rows.Add(values);
                         }
                         else
                         {
@@ -692,11 +685,11 @@ namespace armNastr
                     DataRow[] drsU = users.Select(string.Format("uid={0}", drU["uid"]));
                     if (drsU.Length == 0)
                     {
-                        object[] valuess = new object[3];
-                        valuess[0] = drU["uid"];
-                        valuess[1] = drU["name"];
-                        valuess[2] = drU["loginame"];
-                        users.Rows.Add(valuess);
+                        object[] values = new object[3];
+                        values[0] = drU["uid"];
+                        values[1] = drU["name"];
+                        values[2] = drU["loginame"];
+                        users.Rows.Add(values);
                     }
                 }
                 BuildMenu();
