@@ -53,10 +53,10 @@ namespace armNastr
         {
             if (openServerMap.ShowDialog() == DialogResult.OK)
             {
-                FileInfo fss;
+                FileInfo mapFile;
                 try
                 {
-                    fss = new FileInfo(openServerMap.FileName);
+                    mapFile = new FileInfo(openServerMap.FileName);
 
                     DirectoryInfo di = new DirectoryInfo( armRukPath + pathForMap );
                     if (!di.Exists) di.Create();
@@ -67,8 +67,8 @@ namespace armNastr
 
                     // The file is copied only when it is not already the one inside the map
                     // folder; copying a file onto itself would fail.
-                    if (fss.FullName.ToLower() != (armRukPath + pathForMap + fss.Name).ToLower())
-                        fss.CopyTo(armRukPath + pathForMap + fss.Name, true);
+                    if (mapFile.FullName.ToLower() != (armRukPath + pathForMap + mapFile.Name).ToLower())
+                        mapFile.CopyTo(armRukPath + pathForMap + mapFile.Name, true);
                 }
                 catch (Exception ex)
                 {
@@ -77,45 +77,43 @@ namespace armNastr
                     return;
                 }
 
-                pictureBox1.ImageLocation = armRukPath + pathForMap + fss.Name;
+                pictureBox1.ImageLocation = armRukPath + pathForMap + mapFile.Name;
 
                 // mapSrv is loaded from the copied file, not the picked one, so it matches what is
                 // stored in map_server.
-                mapSrv = (Bitmap)Bitmap.FromFile(armRukPath + pathForMap + fss.Name);
+                mapSrv = (Bitmap)Bitmap.FromFile(armRukPath + pathForMap + mapFile.Name);
                 // The stored path is relative to ArmRukPath, starting with pathForMap.
-                SqlCommon.ExecuteNonQuery(String.Format("update armNastr set map_server='{0}'", EscapeSql(pathForMap + fss.Name)));
+                SqlCommon.ExecuteNonQuery(String.Format("update armNastr set map_server='{0}'", EscapeSql(pathForMap + mapFile.Name)));
             }
         }
         
         private void FormMap_Load(object sender, EventArgs e)
         {
-            String cmapstr = "";
-            String smapstr = "";
-            cmapstr = SqlCommon.GetScalar("select top 1 map_client from armNastr");
-            smapstr = SqlCommon.GetScalar("select top 1 map_server from armNastr");
+            String clientMap = SqlCommon.GetScalar("select top 1 map_client from armNastr");
+            String serverMap = SqlCommon.GetScalar("select top 1 map_server from armNastr");
             armRukPath = SqlCommon.GetScalar("select top 1 ArmRukPath from armNastr");
 
             // Without a workstation path or a stored server map there is nothing to load, so
             // levels and the extra option checkboxes are left unfilled too.
             if (String.IsNullOrEmpty(armRukPath.Trim())) return;
-            if (String.IsNullOrEmpty(smapstr.Trim())) return;
+            if (String.IsNullOrEmpty(serverMap.Trim())) return;
 
             // Stored paths start with a separator, so this join yields a doubled separator, which
             // FileInfo tolerates.
-            FileInfo fs1 = new FileInfo(armRukPath + "/" + smapstr);
-            if (fs1.Exists) 
+            FileInfo mapFile = new FileInfo(armRukPath + "/" + serverMap);
+            if (mapFile.Exists) 
             {
-                openServerMap.FileName = fs1.FullName;
+                openServerMap.FileName = mapFile.FullName;
                 pictureBox1.ImageLocation = openServerMap.FileName;
                 mapSrv = (Bitmap)Bitmap.FromFile(openServerMap.FileName);
             }
 
             // The client map, when present, replaces the server map in the picture box, while
             // mapSrv still holds the server map used for colour lookup.
-            fs1 = new FileInfo(armRukPath + "/" + cmapstr);
-            if (fs1.Exists)
+            mapFile = new FileInfo(armRukPath + "/" + clientMap);
+            if (mapFile.Exists)
             {
-                openClientMap.FileName = fs1.FullName;
+                openClientMap.FileName = mapFile.FullName;
                 pictureBox1.ImageLocation = openClientMap.FileName;
             }
 
@@ -196,13 +194,13 @@ namespace armNastr
             {
                 return;
             }
-            int myr = 0;
-            int svr = 0;
+            int rayon = 0;
+            int svodRayon = 0;
 
             FormRayons frs = new FormRayons( cor, c );
             if (frs.ShowDialog() == DialogResult.OK)
             {
-                myr = frs.result;
+                rayon = frs.result;
                 c = frs.corr_name;
             }
             else
@@ -242,7 +240,7 @@ namespace armNastr
                     frs = new FormRayons(cor, s);
                     if (frs.ShowDialog() == DialogResult.OK)
                     {
-                        svr = frs.result;
+                        svodRayon = frs.result;
                     }
                     else
                     {
@@ -254,16 +252,16 @@ namespace armNastr
 
             // The existence check and the write are separate statements, so two clients editing
             // the same new colour at once could both insert.
-            String read = SqlCommon.GetScalar("select count(*) from ArmColorCorr where color=" + color.ToString());
-            if (read == "0")
+            String count = SqlCommon.GetScalar("select count(*) from ArmColorCorr where color=" + color.ToString());
+            if (count == "0")
             {
                 // Text values pass through EscapeSql because the statement is built by string
                 // formatting; numeric values are ints and need no quoting.
-                SqlCommon.ExecuteNonQuery(String.Format("insert into ArmColorCorr(Color,corr,SvodCorr,Base,Note)values({0},{1},{2},'{3}','{4}')", color, myr, svr, EscapeSql(strbase), EscapeSql(c)));
+                SqlCommon.ExecuteNonQuery(String.Format("insert into ArmColorCorr(Color,corr,SvodCorr,Base,Note)values({0},{1},{2},'{3}','{4}')", color, rayon, svodRayon, EscapeSql(strbase), EscapeSql(c)));
             }
             else
             {
-                SqlCommon.ExecuteNonQuery(String.Format("update ArmColorCorr set corr={1},SvodCorr={2},Base='{3}',Note='{4}' where Color={0}", color, myr, svr, EscapeSql(strbase), EscapeSql(c)));
+                SqlCommon.ExecuteNonQuery(String.Format("update ArmColorCorr set corr={1},SvodCorr={2},Base='{3}',Note='{4}' where Color={0}", color, rayon, svodRayon, EscapeSql(strbase), EscapeSql(c)));
             }
         }
 
@@ -381,8 +379,7 @@ namespace armNastr
                 return;
             }
 
-            Color c;
-            c = mapSrv.GetPixel(x, y);
+            Color c = mapSrv.GetPixel(x, y);
             // The pixel is packed as R*65536 + G*256 + B, which is the key into armColorCorr.
             // Example: RGB (1, 2, 3) gives 65536 + 512 + 3 = 66051. Alpha is ignored, so colours
             // that differ only in transparency share one district.
