@@ -17,8 +17,8 @@ namespace armNastr
         private System.Windows.Forms.Button btnDel;
         private System.Windows.Forms.Button btnAdd;
         private System.Windows.Forms.DataGridView dataGridView1;
-        private System.Windows.Forms.DataGridViewTextBoxColumn Rayon;
-        private System.Windows.Forms.DataGridViewTextBoxColumn Value;
+        private System.Windows.Forms.DataGridViewTextBoxColumn Base;
+        private System.Windows.Forms.DataGridViewTextBoxColumn ArmName;
         private System.Windows.Forms.Button button1;
 
         public FormAddBase()
@@ -57,10 +57,10 @@ namespace armNastr
             {
                 newRow[0] = names[i];
                 newRow[1] = arms[i];
-                SqlConnection Conn = LoginManager.checkOtherBaseConnection(names[i]);
+                SqlConnection conn = LoginManager.checkOtherBaseConnection(names[i]);
                 // The report folder name is read from the extra database itself, not from the
                 // current one.
-                newRow[2] = SqlCommon.ExecuteScalar(Conn,String.Format("select name from gate where code='{0}' and node_type='NODE_FOLD_ARM'",arms[i].Replace("'", "''")));
+                newRow[2] = SqlCommon.ExecuteScalar(conn,String.Format("select name from gate where code='{0}' and node_type='NODE_FOLD_ARM'",arms[i].Replace("'", "''")));
 
                 row[0] = newRow[0];
                 row[1] = newRow[2];
@@ -81,20 +81,20 @@ namespace armNastr
             if (fr.ShowDialog() != DialogResult.OK || fr.result.Trim() == "")
                 return;
 
-            string rayN = fr.result.Trim();
-            FormSelectArm fsa = new FormSelectArm(rayN);
+            string baseName = fr.result.Trim();
+            FormSelectArm fsa = new FormSelectArm(baseName);
 
             if (fsa.ShowDialog() != DialogResult.OK || fsa.armName.Trim() == "" || fsa.armCode.Trim() == "")
                 return;
 
-            string armN = fsa.armName.Trim();
-            string armC = fsa.armCode.Trim();
+            string armName = fsa.armName.Trim();
+            string armCode = fsa.armCode.Trim();
 
             object[] newRow = new object[3];
             object[] row = new object[2];
-            newRow[0] = rayN;
-            newRow[1] = armC;
-            newRow[2] = armN;
+            newRow[0] = baseName;
+            newRow[1] = armCode;
+            newRow[2] = armName;
 
             row[0] = newRow[0];
             row[1] = newRow[2];
@@ -119,21 +119,21 @@ namespace armNastr
 
         /// <summary>
         /// The first report code, which belongs to the current database, is kept and the rest are
-        /// rebuilt from dtBases. BaseS starts with a comma so its first entry stays empty and the
+        /// rebuilt from dtBases. bases starts with a comma so its first entry stays empty and the
         /// positions stay aligned. For example, "A" plus the row (db2, B) gives "A,B" and ",db2".
         /// </summary>
         private void button1_Click(object sender, System.EventArgs e)
         {
-            string BaseS = "";
-            string ArmS = SqlCommon.GetScalar("select top 1 armForReports from armNastr");
-            if (ArmS.IndexOf(',') > -1)
-                ArmS = ArmS.Substring(0,ArmS.IndexOf(','));
+            string bases = "";
+            string arms = SqlCommon.GetScalar("select top 1 armForReports from armNastr");
+            if (arms.IndexOf(',') > -1)
+                arms = arms.Substring(0,arms.IndexOf(','));
             foreach (DataRow dr in dtBases.Rows)
             {
-                BaseS += ","+dr["Base"];
-                ArmS += "," + dr["ArmCode"];
+                bases += ","+dr["Base"];
+                arms += "," + dr["ArmCode"];
             }
-            SqlCommon.ExecuteNonQuery(String.Format("update armNastr set armForReports='{0}', BKSBase='{1}'", ArmS.Replace("'", "''"), BaseS.Replace("'", "''")));
+            SqlCommon.ExecuteNonQuery(String.Format("update armNastr set armForReports='{0}', BKSBase='{1}'", arms.Replace("'", "''"), bases.Replace("'", "''")));
             this.DialogResult = DialogResult.OK;
         }
 
@@ -163,8 +163,8 @@ namespace armNastr
             this.btnDel = new System.Windows.Forms.Button();
             this.btnAdd = new System.Windows.Forms.Button();
             this.dataGridView1 = new System.Windows.Forms.DataGridView();
-            this.Rayon = new System.Windows.Forms.DataGridViewTextBoxColumn();
-            this.Value = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.Base = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.ArmName = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.button1 = new System.Windows.Forms.Button();
             ((System.ComponentModel.ISupportInitialize)(this.dataGridView1)).BeginInit();
             this.SuspendLayout();
@@ -200,27 +200,27 @@ namespace armNastr
                         | System.Windows.Forms.AnchorStyles.Right)));
             this.dataGridView1.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             this.dataGridView1.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
-            this.Rayon,
-            this.Value});
+            this.Base,
+            this.ArmName});
             this.dataGridView1.Location = new System.Drawing.Point(12, 12);
             this.dataGridView1.Name = "dataGridView1";
             this.dataGridView1.Size = new System.Drawing.Size(549, 226);
             this.dataGridView1.TabIndex = 13;
             // 
-            // Rayon
+            // Base
             // 
-            this.Rayon.FillWeight = 200F;
-            this.Rayon.HeaderText = "База";
-            this.Rayon.Name = "Rayon";
-            this.Rayon.ReadOnly = true;
-            this.Rayon.Width = 200;
+            this.Base.FillWeight = 200F;
+            this.Base.HeaderText = "База";
+            this.Base.Name = "Base";
+            this.Base.ReadOnly = true;
+            this.Base.Width = 200;
             // 
-            // Value
+            // ArmName
             // 
-            this.Value.FillWeight = 300F;
-            this.Value.HeaderText = "АРМ";
-            this.Value.Name = "Value";
-            this.Value.Width = 300;
+            this.ArmName.FillWeight = 300F;
+            this.ArmName.HeaderText = "АРМ";
+            this.ArmName.Name = "ArmName";
+            this.ArmName.Width = 300;
             // 
             // button1
             // 

@@ -54,10 +54,10 @@ namespace armNastr
                     dtSql = SqlCommon.ExecuteDataTable(String.Format("select link,name,'' as base from gate where link in (select child_id from t_gate where parent_id=(select link from gate where code='{0}')) and object is null", arms[i].Replace("'", "''")));
                 else
                 {
-                    SqlConnection Conn = LoginManager.checkOtherBaseConnection(baseList[i]);
+                    SqlConnection conn = LoginManager.checkOtherBaseConnection(baseList[i]);
                     // The base name is returned as a constant column, so the nested query below
                     // knows which database to ask for the documents.
-                    dtSql = SqlCommon.ExecuteDataTable(Conn, String.Format("select link,name,'{1}' as base from gate where link in (select child_id from t_gate where parent_id=(select link from gate where code='{0}')) and object is null", arms[i].Replace("'", "''"), baseList[i].Replace("'", "''")));
+                    dtSql = SqlCommon.ExecuteDataTable(conn, String.Format("select link,name,'{1}' as base from gate where link in (select child_id from t_gate where parent_id=(select link from gate where code='{0}')) and object is null", arms[i].Replace("'", "''"), baseList[i].Replace("'", "''")));
                 }
                 if (dtSql.Rows.Count > 0)
                 {
@@ -71,8 +71,8 @@ namespace armNastr
                             docDt = SqlCommon.ExecuteDataTable(query);
                         else
                         {
-                            SqlConnection Conn = LoginManager.checkOtherBaseConnection(dr["base"].ToString());
-                            docDt = SqlCommon.ExecuteDataTable(Conn, query);
+                            SqlConnection conn = LoginManager.checkOtherBaseConnection(dr["base"].ToString());
+                            docDt = SqlCommon.ExecuteDataTable(conn, query);
                         }
                         foreach (DataRow docDr in docDt.Rows)
                         {
