@@ -13,7 +13,7 @@ namespace armNastr
 
     internal sealed class ConnectionStrings
     {
-        static readonly string m_current = "armNastr";
+        static readonly string m_currentName = "armNastr";
         static System.Configuration.ConnectionStringSettingsCollection m_connectionStrings;
         static System.Configuration.Configuration m_configuration;
         internal static string Current
@@ -21,11 +21,11 @@ namespace armNastr
             get
             {
                 // Load must succeed first; until then m_connectionStrings is null.
-                return m_connectionStrings[m_current].ConnectionString;
+                return m_connectionStrings[m_currentName].ConnectionString;
             }
             set
             {            
-                m_connectionStrings[m_current].ConnectionString = value;
+                m_connectionStrings[m_currentName].ConnectionString = value;
             }
         }
         internal static void Load()
@@ -40,7 +40,7 @@ namespace armNastr
             if (connectionStrings.ConnectionStrings.Count<1)
             {
                 MessageBox.Show(string.Format("Не задан connectionString\r\n{0}", m_configuration.FilePath), "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Stop);
-                ClientLogger.Error(string.Format("connectionString с ключом {0} отсутствует в файле {1}", m_current, m_configuration.FilePath));
+                ClientLogger.Error(string.Format("connectionString с ключом {0} отсутствует в файле {1}", m_currentName, m_configuration.FilePath));
                 return;
             }
             m_connectionStrings = connectionStrings.ConnectionStrings;
@@ -48,7 +48,7 @@ namespace armNastr
             {
                 // This reads the "armNastr" entry and throws when it is missing. The catch then
                 // adds a default entry with pooling off and a 60-second timeout.
-                Current = m_connectionStrings[m_current].ConnectionString;
+                Current = m_connectionStrings[m_currentName].ConnectionString;
             }
             catch(Exception ex)
             {
@@ -59,19 +59,19 @@ namespace armNastr
                 connectionStringBuilder.Pooling = false;
                 connectionStringBuilder.ConnectTimeout = 60;
                 connectionString.ConnectionString = connectionStringBuilder.ConnectionString;
-                connectionString.Name = m_current;
+                connectionString.Name = m_currentName;
                 m_connectionStrings.Add(connectionString);
             }
         }
         internal static void Save()
         {
-            SqlConnectionStringBuilder connectionStrings = new SqlConnectionStringBuilder();
+            SqlConnectionStringBuilder connectionStringBuilder = new SqlConnectionStringBuilder();
             string lastValue = Current;
-            connectionStrings.ConnectionString = Current;
+            connectionStringBuilder.ConnectionString = Current;
             // Only the password is blanked; user name, server and other keys are still written to
             // the config file.
-            connectionStrings.Password = string.Empty;
-            Current = connectionStrings.ConnectionString;
+            connectionStringBuilder.Password = string.Empty;
+            Current = connectionStringBuilder.ConnectionString;
             // The file is saved while Current holds the password-free string; moving this call
             // after the restore would write the password to disk.
             m_configuration.Save();

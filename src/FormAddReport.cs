@@ -23,10 +23,10 @@ namespace armNastr
         /// The removals below shift the combo box indices. Adding mode to the selected index gives
         /// back the position in the full six-item list.
         /// </summary>
-        public FormAddReport(int m,string key)
+        public FormAddReport(int mode,string key)
         {
             InitializeComponent();
-            mode = m;
+            this.mode = mode;
             if (mode ==1)
             {
                 comboBox1.Items.RemoveAt(0);
